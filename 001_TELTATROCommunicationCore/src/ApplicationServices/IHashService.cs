@@ -1,0 +1,8 @@
+namespace TELTATRO.Communication.Core.ApplicationServices;
+
+public interface IHashService
+{
+    string GetUrlEncodedStringHash(string inputString);
+
+    bool CheckStringHashIsValid(string inputString, string expectedHash);
+}

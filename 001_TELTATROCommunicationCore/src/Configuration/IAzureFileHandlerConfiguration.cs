@@ -1,0 +1,8 @@
+namespace TELTATRO.Communication.Core.Configuration;
+
+public interface IAzureFileHandlerConfiguration
+{
+    string AzureStorageConnectionString { get; set; }
+
+    string AzureStorageBlobContainerName { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace TELTATRO.Communication.Core.Domain.Model
+{
+    public class MessageBlock
+    {
+        public string TemplateName { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace TELTATRO.Communication.Core.Enums;
+
+public enum MessageStatus
+{
+    Requested,
+
+    Queueing,
+
+    Queued,
+
+    QueueFailed,
+}

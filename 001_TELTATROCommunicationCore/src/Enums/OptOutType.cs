@@ -1,0 +1,8 @@
+namespace TELTATRO.Communication.Core.Enums;
+
+public enum OptOutType
+{
+    START,
+
+    STOP,
+}

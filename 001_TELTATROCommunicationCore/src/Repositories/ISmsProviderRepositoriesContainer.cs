@@ -1,0 +1,6 @@
+namespace TELTATRO.Communication.Core.Repositories;
+
+public interface ISmsProviderRepositoriesContainer
+{
+    IList<ISmsProviderRepository> Repositories { get; set; }
+}

@@ -1,0 +1,19 @@
+using TELTATRO.Communication.Core.Domain.Model.Parts;
+using System.Threading.Tasks;
+
+namespace TELTATRO.Communication.Core.Repositories
+{
+    /// <summary>
+    /// One SMS provider; disabled providers should be skipped when queueing.
+    /// </summary>
+    public interface ISmsProviderRepository
+    {
+        int TryOrder { get; }
+        string ProviderDescription { get; }
+        string ProviderCode { get; }
+        bool IsEnabled { get; }
+        Task<ProviderResponse> QueueNewMessage(SmsOptions options);
+        void Enable();
+        void Disable();
+    }
+}

@@ -1,0 +1,20 @@
+using TELTATRO.Communication.Core.Domain.Model.Parts;
+
+namespace TELTATRO.Communication.Core.Repositories;
+
+public interface ISmsProviderRepository
+{
+    int TryOrder { get; }
+
+    string ProviderDescription { get; }
+
+    string ProviderCode { get; }
+
+    bool IsEnabled { get; }
+
+    void Enable();
+
+    void Disable();
+
+    Task<ProviderResponse> QueueNewMessage(SmsOptions options);
+}

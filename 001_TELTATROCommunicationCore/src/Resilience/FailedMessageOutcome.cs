@@ -1,0 +1,10 @@
+namespace TELTATRO.Communication.Core.Resilience;
+
+public enum FailedMessageOutcome
+{
+    Failed,
+
+    Retrying,
+
+    Exception,
+}
