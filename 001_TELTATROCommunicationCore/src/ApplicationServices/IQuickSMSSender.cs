@@ -1,5 +1,8 @@
 namespace TELTATRO.Communication.Core.ApplicationServices;
 
+/// <summary>
+/// Queues SMS jobs; callers get no result and must rely on the error log.
+/// </summary>
 public interface IQuickSMSSender
 {
     Task SendPlainSMS(string tenantCode, string messageContent, string toMobile, string? imageURL = null);

@@ -1,5 +1,8 @@
 namespace TELTATRO.Communication.Core.ApplicationServices;
 
+/// <summary>
+/// Signs URLs and checks that their query values were not changed.
+/// </summary>
 public interface IUnchangeableUrlBuilder
 {
     // A URL must contain at least one query string parameter not including the sig parameter.

@@ -9,6 +9,10 @@ using Newtonsoft.Json;
 using System.Threading.Tasks;
 
 namespace TELTATRO.Communication.Core.ApplicationServices;
+/// <summary>
+/// Hands SMS requests to the communication service as workflow jobs; nothing is sent here, and
+/// a failed hand-off is logged, not thrown.
+/// </summary>
 public class QuickSMSSender : IQuickSMSSender
 {
     private readonly IServiceBusPublisherFactory<Saga> _serviceBusPublisherFactory;
@@ -20,6 +24,9 @@ public class QuickSMSSender : IQuickSMSSender
         _errorLogger = errorLogger;
     }
 
+    /// <summary>
+    /// Trims the tenant code so padded codes map to the same tenant; a null code stays null.
+    /// </summary>
     public async Task SendPlainSMS(string tenantCode, string messageContent, string toMobile, string? imageURL = null)
     {
         tenantCode = tenantCode?.Trim();
@@ -46,6 +53,9 @@ public class QuickSMSSender : IQuickSMSSender
         }
     }
 
+    /// <summary>
+    /// Queues one job that first builds the text from a template and then sends it.
+    /// </summary>
     public async Task SendSMSWithTemplate(string tenantCode, string templateFriendlyID, IDictionary<string, object> mergeFieldValues, string toMobile, string? imageURL = null)
     {
         tenantCode = tenantCode?.Trim();

@@ -4,6 +4,9 @@ using Microsoft.AspNetCore.WebUtilities;
 
 namespace TELTATRO.Communication.Core.ApplicationServices;
 
+/// <summary>
+/// Signs a URL's query values with a hash under "sig" so any change to them fails validation.
+/// </summary>
 public sealed class UnchangeableUrlBuilder : IUnchangeableUrlBuilder
 {
     private readonly IHashService _hashService;
@@ -39,6 +42,10 @@ public sealed class UnchangeableUrlBuilder : IUnchangeableUrlBuilder
 
     }
 
+    /// <summary>
+    /// Joins each query parameter key and value separated by '.' ,
+    /// then joins the results with ',' and lowercases them
+    /// </summary>
     private string CombineQueryParametersForSignature(IDictionary<string, Microsoft.Extensions.Primitives.StringValues> query)
     {
         var toMix = query.Select(item => $"{item.Key}.{item.Value}").ToCsv().ToLower();

@@ -1,5 +1,8 @@
 namespace TELTATRO.Communication.Core.Configuration;
 
+/// <summary>
+/// Service-wide settings; test mode sends messages to the test recipients instead.
+/// </summary>
 public interface ICommunicationAppConfiguration
 {
     string ServiceName { get; }
@@ -51,25 +54,8 @@ public interface ICommunicationAppConfiguration
 
     string HashServiceSalt { get; set; }
 
+    /// <summary>
+    /// Should run before the settings are used.
+    /// </summary>
     void ValidateConfiguration();
-}
-
-public enum DBProvider
-{
-    LiteDb,
-
-    MySql,
-
-    Sql,
-}
-
-public enum EmailProvider
-{
-    SendGrid,
-
-    SMTP,
-
-    Exchange,
-
-    Google,
 }

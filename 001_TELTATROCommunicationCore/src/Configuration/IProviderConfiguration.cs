@@ -1,5 +1,9 @@
 namespace TELTATRO.Communication.Core.Configuration;
 
+/// <summary>
+/// Per-provider credentials and ordering; each TryOrder sets when that provider is tried among
+/// the others.
+/// </summary>
 public interface IProviderConfiguration
 {
     int TwilioTryOrder { get; set; }
@@ -14,6 +18,9 @@ public interface IProviderConfiguration
 
     string TwilioFromServiceValue { get; set; }
 
+    /// <summary>
+    /// Tells whether TwilioFromServiceValue is a service SID rather than a sender number.
+    /// </summary>
     bool TwilioFromServiceValueIsSid { get; set; }
 
     bool TwilioRequestValidationIsEnabled { get; set; }
@@ -36,12 +43,18 @@ public interface IProviderConfiguration
 
     string BulksmsPassword { get; set; }
 
+    /// <summary>
+    /// SMTP sending settings, plus optional saving of a sent copy to an IMAP folder.
+    /// </summary>
     string EmailServerAddress { get; set; }
 
     int? EmailServerConnectionTimeoutInMilliseconds { get; set; }
 
     int EmailServerPort { get; set; }
 
+    /// <summary>
+    /// Read-only, so implementations work out SSL use themselves instead of having it set.
+    /// </summary>
     bool EmailServerUseSSL { get; }
 
     bool EmailServerRequiresAuthentication { get; set; }

@@ -1,5 +1,8 @@
 namespace TELTATRO.Communication.Core.Enums;
 
+/// <summary>
+/// Channel a message is sent through.
+/// </summary>
 public enum CommunicationChannelType
 {
     Email,

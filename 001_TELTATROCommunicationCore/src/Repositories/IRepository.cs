@@ -4,6 +4,9 @@ using TELTATRO.Data.Core;
 
 namespace TELTATRO.Communication.Core.Repositories;
 
+/// <summary>
+/// Generic storage for persistable entities keyed by Guid.
+/// </summary>
 public interface IRepository<TEntity> where TEntity : PersistableEntity
 {
     Task<TEntity> GetByID(Guid id);

@@ -2,6 +2,9 @@ using TELTATRO.Communication.Core.Domain.Model.Parts;
 
 namespace TELTATRO.Communication.Core.Repositories;
 
+/// <summary>
+/// One SMS provider; disabled providers should be skipped when queueing.
+/// </summary>
 public interface ISmsProviderRepository
 {
     int TryOrder { get; }

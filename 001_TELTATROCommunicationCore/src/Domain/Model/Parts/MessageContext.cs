@@ -1,5 +1,8 @@
 namespace TELTATRO.Communication.Core.Domain.Model.Parts;
 
+/// <summary>
+/// The context of this message. Which party is this for?
+/// </summary>
 public class MessageContext
 {
     public string Name { get; set; }

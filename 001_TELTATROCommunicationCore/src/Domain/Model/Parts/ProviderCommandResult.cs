@@ -1,5 +1,8 @@
 namespace TELTATRO.Communication.Core.Domain.Model.Parts;
 
+/// <summary>
+/// This is the internal responses for the commands that execute the send calls to the provider
+/// </summary>
 public class ProviderCommandResult
 {
     public bool CommandWasSuccessful { get; set; }

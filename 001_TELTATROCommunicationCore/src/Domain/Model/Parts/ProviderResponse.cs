@@ -1,5 +1,8 @@
 namespace TELTATRO.Communication.Core.Domain.Model.Parts;
 
+/// <summary>
+/// This is the response data back from the HTTP request made to the provider API.
+/// </summary>
 public class ProviderResponse
 {
     public bool ProviderWasSuccessful { get; set; }

@@ -1,8 +1,0 @@
-namespace TELTATRO.Communication.Core.Configuration
-{
-    public class DBOptions
-    {
-        public DBProvider Provider { get; set; }
-        public string ConnectionString { get; set; }
-    }
-}
