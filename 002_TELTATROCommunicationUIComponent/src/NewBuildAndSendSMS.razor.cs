@@ -1,16 +1,10 @@
 using TELTATRO.Common.Logging;
 using TELTATRO.Communication.Contracts;
 using TELTATRO.Communication.UI.Components.Exceptions;
-using TELTATRO.Communication.UI.Components.Extensions.Constants;
-using TELTATRO.Communication.UI.Components.Utils;
 using TELTATRO.Data.Core;
 using TELTATRO.Messaging.Core.ServiceBus;
 using TELTATRO.Messaging.Core.Workflow;
 using TELTATRO.Messaging.Core.Workflow.BuilderExtensions;
-using TELTATRO.Messaging.Core.Workflow.Tasks;
-using TELTATRO.UI.Components.Items.SelectItems;
-using TELTATRO.UI.Components.Utils;
-using DocumentBuilder.Contracts.Tasks;
 
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;

@@ -1,0 +1,22 @@
+using Newtonsoft.Json;
+using TELTATRO.Communication.Core.Model;
+using TELTATRO.Communication.UI.Components.Extensions;
+
+namespace TELTATRO.Communication.UI.Components.Queries;
+
+internal sealed class SuppressListQueries : ISuppressListQueries
+{
+    private readonly HttpClient _httpClient;
+
+    public SuppressListQueries(HttpClient httpClient)
+    {
+        _httpClient = httpClient;
+    }
+
+    public async Task<SuppressList[]> GetAll()
+    {
+        using var responseMessage = await _httpClient.GetAsync("suppress-lists");
+        await responseMessage.EnsureSuccessAsync();
+        return JsonConvert.DeserializeObject<SuppressList[]>(await responseMessage.Content.ReadAsStringAsync()) ?? [];
+    }
+}
