@@ -15,6 +15,7 @@ namespace TELTATRO.Communication.UI.Components;
 /// This is the admin grid of suppressed contacts. It loads after the first render and reloads after
 /// each removal.
 /// </summary>
+[Route("/communication/unsubscribed")]
 public class UnsubscribedContacts : ComponentBase
 {
     [Inject] private ISuppressListCommands SuppressListCommands { get; set; } = default!;

@@ -41,6 +41,19 @@ public class BuildAndSendTests : CommunicationTestContext
         Assert.Contains("\"ToMobile\":\"555-1234\"", saga);
         Assert.Equal("SMS has been sent successfully. Send a new one?", cut.Find("#instruction-text").TextContent.Trim());
     }
+
+    [Fact]
+    public void PagesHandTheConfiguredTenantAndKeyToTheirForms()
+    {
+        var sendEmail = Render<SendEmailPage>();
+        var sms = Render<BuildAndSendSMSPage>();
+
+        Assert.Single(sendEmail.FindAll(".compose-email-form__btn-submit"));
+        sms.Find("#TemplateName").Change("reminder");
+        sms.Find("#editForm").Submit();
+
+        Assert.Contains("\"TenantCode\":\"ACME\"", Assert.Single(Bus.MessagesOn("LegacyService")));
+    }
 }
 
 public class BuildAndSendWithoutBusTests() : CommunicationTestContext(withBus: false)
