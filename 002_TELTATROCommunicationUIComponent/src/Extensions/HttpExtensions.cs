@@ -12,6 +12,16 @@ public static class HttpExtensions
         => httpClient.PostAsync(requestUri, new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json"));
 
     /// <summary>
+    /// GETs the URI and reads the JSON answer; a failed response throws as EnsureSuccessAsync does.
+    /// </summary>
+    public static async Task<T?> GetFromJson<T>(this HttpClient httpClient, string requestUri)
+    {
+        using var responseMessage = await httpClient.GetAsync(requestUri);
+        await responseMessage.EnsureSuccessAsync();
+        return JsonConvert.DeserializeObject<T>(await responseMessage.Content.ReadAsStringAsync());
+    }
+
+    /// <summary>
     /// Throws an HttpRequestException naming the status and carrying the body when the response is
     /// not a success.
     /// </summary>

@@ -1,4 +1,3 @@
-using Newtonsoft.Json;
 using TELTATRO.Communication.Core.Model;
 using TELTATRO.Communication.UI.Components.Extensions;
 
@@ -14,16 +13,8 @@ internal sealed class EmailQueries : IEmailQueries
     }
 
     public async Task<EmailMessage> GetById(Guid id)
-    {
-        using var responseMessage = await _httpClient.GetAsync($"emails/{id}");
-        await responseMessage.EnsureSuccessAsync();
-        return JsonConvert.DeserializeObject<EmailMessage>(await responseMessage.Content.ReadAsStringAsync())!;
-    }
+        => (await _httpClient.GetFromJson<EmailMessage>($"emails/{id}"))!;
 
     public async Task<IEnumerable<EmailMessage>> GetAll()
-    {
-        using var responseMessage = await _httpClient.GetAsync("emails");
-        await responseMessage.EnsureSuccessAsync();
-        return JsonConvert.DeserializeObject<List<EmailMessage>>(await responseMessage.Content.ReadAsStringAsync()) ?? [];
-    }
+        => await _httpClient.GetFromJson<List<EmailMessage>>("emails") ?? [];
 }

@@ -1,4 +1,3 @@
-using Newtonsoft.Json;
 using TELTATRO.Communication.Core.Model;
 using TELTATRO.Communication.UI.Components.Extensions;
 
@@ -14,9 +13,5 @@ internal sealed class SuppressListQueries : ISuppressListQueries
     }
 
     public async Task<SuppressList[]> GetAll()
-    {
-        using var responseMessage = await _httpClient.GetAsync("suppress-lists");
-        await responseMessage.EnsureSuccessAsync();
-        return JsonConvert.DeserializeObject<SuppressList[]>(await responseMessage.Content.ReadAsStringAsync()) ?? [];
-    }
+        => await _httpClient.GetFromJson<SuppressList[]>("suppress-lists") ?? [];
 }
