@@ -23,7 +23,7 @@ public class UnsubscribeTests
         await Application.Dispatcher.SendCommandAsync(command);
 
         var row = Assert.Single(repository.Rows);
-        Assert.Equal(("jo@example.com", "Email", "7", "9", false), (row.Email, row.ProviderType, row.CampaignID, row.ContactListID, row.IsArchived));
+        Assert.Equal(("jo@example.com", "Email", "7", "9", "Other", false), (row.Email, row.ProviderType, row.CampaignID, row.ContactListID, row.Reason, row.IsArchived));
         Assert.Empty(logger.Entries);
 
         await Application.Dispatcher.SendCommandAsync(command);

@@ -41,12 +41,13 @@ namespace TELTATRO.Communication.Core.Domain.ReadModel.WriteHandlers
                 suppressList.IsArchived = false;
                 suppressList.CampaignID = e.CampaignID;
                 suppressList.ContactListID = e.ContactListID;
+                suppressList.Reason = e.Reason;
                 await _suppressListRepository.Create(suppressList);
             }
             catch (Exception ex)
             {
                 // Every failure, repository errors included, is logged and swallowed, so this
-                // handler never fails the event. Reason from the event is not copied into the row.
+                // handler never fails the event.
                 _errorLogger.AddToErrorLog(ex, LogMetaData.Create(tenantCode));
             }
         }
