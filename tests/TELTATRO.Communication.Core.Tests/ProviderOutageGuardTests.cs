@@ -55,4 +55,18 @@ public class ProviderOutageGuardTests
         Assert.True(guard.IsOpen);
         Assert.Contains("Email provider probe threw; still holding messages. no route", _logger.Entries);
     }
+
+    [Fact]
+    public async Task ZeroIntervalsDoNotMakeTheHoldSpin()
+    {
+        var probes = 0;
+        var guard = new ProviderOutageGuard(() => { probes++; return Task.FromResult(false); },
+            new ProviderOutageOptions { PauseAfterConsecutiveTransientFailures = 1, ProbeIntervalSeconds = 0, MaxProbeIntervalSeconds = 0 },
+            TimeSpan.FromSeconds(2.5), _logger);
+        guard.ReportTransientFailure("timeout");
+
+        Assert.False(await guard.WaitUntilClosed(CancellationToken.None));
+
+        Assert.InRange(probes, 1, 5);
+    }
 }

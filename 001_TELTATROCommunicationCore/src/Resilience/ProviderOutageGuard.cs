@@ -123,8 +123,8 @@ public class ProviderOutageGuard
         var heldSince = DateTime.UtcNow;
         // Floored at 1 second, so a zero setting cannot make the loop spin.
         var interval = TimeSpan.FromSeconds(Math.Max(1, _options.ProbeIntervalSeconds));
-        // The cap is never below the configured starting interval.
-        var maxInterval = TimeSpan.FromSeconds(Math.Max(_options.ProbeIntervalSeconds, _options.MaxProbeIntervalSeconds));
+        // The cap is never below the floored starting interval.
+        var maxInterval = TimeSpan.FromSeconds(Math.Max(interval.TotalSeconds, _options.MaxProbeIntervalSeconds));
 
         while (IsOpen)
         {
