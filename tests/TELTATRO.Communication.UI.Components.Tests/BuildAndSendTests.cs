@@ -45,10 +45,8 @@ public class BuildAndSendTests : CommunicationTestContext
     [Fact]
     public void PagesHandTheConfiguredTenantAndKeyToTheirForms()
     {
-        var sendEmail = Render<SendEmailPage>();
         var sms = Render<BuildAndSendSMSPage>();
 
-        Assert.Single(sendEmail.FindAll(".compose-email-form__btn-submit"));
         sms.Find("#TemplateName").Change("reminder");
         sms.Find("#editForm").Submit();
 

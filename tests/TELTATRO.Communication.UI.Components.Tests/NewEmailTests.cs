@@ -28,6 +28,25 @@ public class NewEmailTests : CommunicationTestContext
     private static AngleSharp.Dom.IElement SendButton(IRenderedComponent<NewEmail> cut) => cut.Find(".compose-email-form__btn-submit");
 
     [Fact]
+    public void SendEmailPagePublishesTheTypedEmailAndConfirmsTheSend()
+    {
+        var cut = Render<SendEmailPage>();
+        var toInput = cut.Find(".e-multiselect input");
+        toInput.Input("jo@example.com");
+        toInput.KeyDown("Enter");
+        cut.Find("input[id$=subject]").Change("Quarterly report");
+        cut.Find(".e-richtexteditor textarea").Change("<p>Hello</p>");
+
+        cut.Find(".compose-email-form__btn-submit").Click();
+
+        var saga = Assert.Single(Bus.MessagesOn("COMM_SERVICE_TESTS"));
+        Assert.Contains("\"ToAddresses\":\"jo@example.com\"", saga);
+        Assert.Contains("\"Subject\":\"Quarterly report\"", saga);
+        Assert.Contains("\"TenantCode\":\"ACME\"", saga);
+        Assert.Equal("Email has been sent successfully.", cut.Find("#success-message").TextContent);
+    }
+
+    [Fact]
     public void SendPublishesTheSagaWithRecipientsSubjectContentAndAttachment()
     {
         var cut = RenderForm();
