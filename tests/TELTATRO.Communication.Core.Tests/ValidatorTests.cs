@@ -40,6 +40,9 @@ public class ValidatorTests
         var displayName = validator.Validate(new EmailMessage { ToAddress = "Jo <jo@example.com>", Content = "Hi" });
         Assert.Contains(displayName.Errors, e => e.ErrorMessage == "Receipient is not a valid email address");
 
+        var noRecipient = validator.Validate(new EmailMessage { Content = "Hi" });
+        Assert.Contains(noRecipient.Errors, e => e.ErrorMessage == "Receipient email address is required");
+
         var noContent = validator.Validate(new EmailMessage { ToAddress = "jo@example.com" });
         Assert.Contains(noContent.Errors, e => e.ErrorMessage == "Email content is required");
     }

@@ -18,10 +18,11 @@ public class SendEmailValidator : AbstractValidator<EmailMessage>
             .NotEmpty()
             .WithMessage("Receipient email address is required");
 
-        //To Address must be a valid email address
+        //To Address must be a valid email address; a null one gets only the required error above
         RuleFor(msg => msg.ToAddress.ToLower())
             .Matches(validEmailRegex)
-            .WithMessage("Receipient is not a valid email address");
+            .WithMessage("Receipient is not a valid email address")
+            .When(msg => msg.ToAddress != null);
 
         //Content is required = Body CANNOT be null
         RuleFor(msg => msg.Content)
