@@ -9,7 +9,7 @@ namespace TELTATRO.Communication.Contracts;
 public class SendSMS
 {
     public Guid ID { get; set; }
-    public string? TenantCode { get; private set; }
+    public string? TenantCode { get; set; }
     public string? ToMobile { get; set; }
     public string? Content { get; set; }
     public string? PreferredProviderCode { get; set; }

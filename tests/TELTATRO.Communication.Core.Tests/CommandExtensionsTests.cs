@@ -1,4 +1,5 @@
 using DocumentBuilder.Contracts;
+using Newtonsoft.Json;
 using TELTATRO.Communication.Contracts;
 using TELTATRO.Communication.Contracts.Parts;
 using TELTATRO.Communication.Core.Extensions;
@@ -41,7 +42,10 @@ public class CommandExtensionsTests
 
         Assert.Equal(("reminder", "555-1234", "Your visit is tomorrow", "TW"), (built.TemplateName, built.ToMobile, built.Content, built.PreferredProviderCode));
 
-        var plain = new SendSMS { ToMobile = "555-9876", Content = "Hi" }.ToSMSMessage();
+        var received = JsonConvert.DeserializeObject<SendSMS>("""{"TenantCode":"ACME","ToMobile":"555-9876","Content":"Hi"}""")!;
+        Assert.Equal("ACME", received.TenantCode);
+
+        var plain = received.ToSMSMessage();
         Assert.Null(plain.TemplateName);
         Assert.Equal("Hi", plain.Content);
     }

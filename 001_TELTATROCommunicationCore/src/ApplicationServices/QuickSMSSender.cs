@@ -34,6 +34,7 @@ public class QuickSMSSender : IQuickSMSSender
         SendSMS request = new()
         {
             ID = Guid.NewGuid(),
+            TenantCode = tenantCode,
             Content = messageContent,
             ToMobile = toMobile,
             IncludedImageURL = imageURL,
