@@ -333,11 +333,11 @@ public partial class NewEmail
         base.OnInitialized();
     }
 
-    public override Task SetParametersAsync(ParameterView parameters)
+    public override async Task SetParametersAsync(ParameterView parameters)
     {
         // Populate the attachment-preview list from the caller-bound list so the first
         // render shows the attachments.
-        base.SetParametersAsync(parameters);
+        await base.SetParametersAsync(parameters);
 
         // A null TenantCode throws, whereas an empty one only shows an error message in
         // OnParametersSet.
@@ -350,8 +350,6 @@ public partial class NewEmail
         // attachments the user removed, and they do not pick up new InitialFileAttachments.
         if (_attachments is null)
             _attachments = EmailMessageSpecification.InitialFileAttachments.OrEmpty().ToList();
-
-        return Task.CompletedTask;
     }
 
     protected override void OnParametersSet()
@@ -518,7 +516,7 @@ public partial class NewEmail
         try
         {
             IServiceBusPublisherFactory<Saga> factory = ServiceBusPublisherFactory;
-            var publisher = factory.CreateMessagePublisher(KnownService.COMM_SERVICE_TESTS, true);
+            var publisher = factory.CreateMessagePublisher(KnownService.Communication, true);
 
             // TypeNameHandling.All writes .NET type names into the JSON, so the receiver can
             // rebuild the concrete saga and task types.

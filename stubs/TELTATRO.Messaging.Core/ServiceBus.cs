@@ -12,7 +12,6 @@ namespace TELTATRO.Messaging.Core.ServiceBus.Configuration
         Saga,
         Communication,
         LegacyService,
-        COMM_SERVICE_TESTS,
     }
 
     public class MessagingConfiguration

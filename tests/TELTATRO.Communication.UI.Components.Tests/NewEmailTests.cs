@@ -39,7 +39,7 @@ public class NewEmailTests : CommunicationTestContext
 
         cut.Find(".compose-email-form__btn-submit").Click();
 
-        var saga = Assert.Single(Bus.MessagesOn("COMM_SERVICE_TESTS"));
+        var saga = Assert.Single(Bus.MessagesOn("Communication"));
         Assert.Contains("\"ToAddresses\":\"jo@example.com\"", saga);
         Assert.Contains("\"Subject\":\"Quarterly report\"", saga);
         Assert.Contains("\"TenantCode\":\"ACME\"", saga);
@@ -53,7 +53,7 @@ public class NewEmailTests : CommunicationTestContext
 
         SendButton(cut).Click();
 
-        var saga = Assert.Single(Bus.MessagesOn("COMM_SERVICE_TESTS"));
+        var saga = Assert.Single(Bus.MessagesOn("Communication"));
         Assert.Contains("\"ToAddresses\":\"jo@example.com\"", saga);
         Assert.Contains("\"CCAddresses\":\"bo@example.com\"", saga);
         Assert.Contains("\"Subject\":\"Quarterly report\"", saga);
@@ -91,9 +91,20 @@ public class NewEmailTests : CommunicationTestContext
 
         SendButton(cut).Click();
 
-        Assert.Empty(Bus.MessagesOn("COMM_SERVICE_TESTS"));
+        Assert.Empty(Bus.MessagesOn("Communication"));
         Assert.Empty(_queued);
         Assert.False(SendButton(cut).HasAttribute("disabled"));
+    }
+
+    [Fact]
+    public void AKeyWithoutThirtyTwoSymbolsIsRefused()
+    {
+        var refused = Assert.Throws<Exception>(() => Render<NewEmail>(ps => ps
+            .Add(c => c.EmailMessageSpecification, new EmailMessageSpecification())
+            .Add(c => c.TenantCode, "ACME")
+            .Add(c => c.PasswordEncryptionKey, "too-short")));
+
+        Assert.Equal("PasswordEncryptionKey should be specified and have 32 symbols", refused.Message);
     }
 
     [Fact]
@@ -104,7 +115,7 @@ public class NewEmailTests : CommunicationTestContext
 
         SendButton(cut).Click();
 
-        Assert.Empty(Bus.MessagesOn("COMM_SERVICE_TESTS"));
+        Assert.Empty(Bus.MessagesOn("Communication"));
         Assert.Contains("Required", cut.Find(".compose-email-form__validation-subject").TextContent);
     }
 }
