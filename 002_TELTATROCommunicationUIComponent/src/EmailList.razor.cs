@@ -1,5 +1,6 @@
 using TELTATRO.Communication.Core.Model;
 using TELTATRO.Communication.UI.Components.Queries;
+using TELTATRO.Common.Logging;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Syncfusion.Blazor.Grids;
@@ -16,6 +17,9 @@ namespace TELTATRO.Communication.UI.Components
         protected NavigationManager NavigationManager { get; set; }
         [Inject]
         public IEmailQueries EmailQueries { get; set; }
+        [Inject]
+        protected IErrorLogger ErrorLogger { get; set; }
+        private string _errorMessage;
         protected bool IsVisible { get; set; }
         [Parameter]
         public IEnumerable<EmailMessage> EmailItems { get; set; }
@@ -45,16 +49,22 @@ namespace TELTATRO.Communication.UI.Components
 
         protected override async Task OnInitializedAsync()
         {
-            // The loaded list replaces any EmailItems passed in as a parameter.
-            EmailItems = await EmailQueries.GetAll();
+            // The loaded list replaces any EmailItems passed in as a parameter. A failed load is
+            // shown above the grid and logged, so the page around it keeps working.
+            try
+            {
+                EmailItems = await EmailQueries.GetAll();
+            }
+            catch (Exception ex)
+            {
+                _errorMessage = ex.Message;
+                ErrorLogger.AddToErrorLog(ex);
+            }
         }
 
         public override Task SetParametersAsync(ParameterView parameters)
         {
-            _ = base.SetParametersAsync(parameters);
-
-
-            return Task.CompletedTask;
+            return base.SetParametersAsync(parameters);
         }
     }
 }

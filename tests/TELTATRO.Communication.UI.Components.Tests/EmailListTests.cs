@@ -26,4 +26,12 @@ public class EmailListTests : CommunicationTestContext
         cut.Find(".e-dlg-overlay").Click();
         Assert.Empty(cut.FindAll(".e-dialog"));
     }
+
+    [Fact]
+    public void AFailedLoadIsShown()
+    {
+        var cut = Render<EmailList>();
+
+        cut.WaitForAssertion(() => Assert.StartsWith("Request failed with status 404", cut.Find(".alert-danger").TextContent));
+    }
 }
