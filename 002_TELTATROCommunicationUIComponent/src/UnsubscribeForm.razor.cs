@@ -45,7 +45,7 @@ namespace TELTATRO.Communication.UI.Components
         private UnsubscribeContact? unsubscribeContact;
 
         /// <summary>
-        /// While the form is shown, the instruction is blank when the email came from the query
+        /// While the form is shown, the instruction is blank when a valid email came from the query
         /// string, because the box is then read-only and prefilled.
         /// </summary>
         private string instructionText =>
@@ -56,7 +56,7 @@ namespace TELTATRO.Communication.UI.Components
                       "and click on the unsubscribe button."
                 : "Your request has been successfully submitted. Thank you.";
 
-        private bool IsEmailProvidedInParameters => !Email.IsNullOrEmpty();
+        private bool IsEmailProvidedInParameters => EmailAddressValidator.IsValidEmailAddress(Email);
 
         /// <summary>
         /// Query-string values are read before the base parameters are applied. The model is
@@ -140,8 +140,8 @@ namespace TELTATRO.Communication.UI.Components
                     form.OpenElement(16, "div");
                     form.OpenComponent<SfTextBox>(17);
                     form.AddComponentParameter(18, "Placeholder", "Email");
-                    // The box is locked when the email came from the query string. If that email
-                    // failed validation, the box stays locked and empty.
+                    // The box is locked when a valid email came from the query string. If that email
+                    // failed validation, the box starts empty and open for typing.
                     form.AddComponentParameter(19, "Enabled", !IsEmailProvidedInParameters);
                     form.AddComponentParameter(20, "Width", "400px");
                     form.AddComponentParameter(21, "FloatLabelType", FloatLabelType.Auto);

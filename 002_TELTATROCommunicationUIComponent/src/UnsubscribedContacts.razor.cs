@@ -67,10 +67,18 @@ public class UnsubscribedContacts : ComponentBase
         // commands are ignored.
         if (args.CommandColumn.Uid == "remove-btn")
         {
-            // Exceptions from removal or reload are not caught here, unlike in the initial load.
-            await SuppressListCommands.RemoveFromSuspendedList(args.RowData._id);
-            // The list is refetched after removal so the grid reflects what the store now holds.
-            await ReloadRecords();
+            // A failed removal or reload is shown and logged, as in the initial load.
+            try
+            {
+                await SuppressListCommands.RemoveFromSuspendedList(args.RowData._id);
+                // The list is refetched after removal so the grid reflects what the store now holds.
+                await ReloadRecords();
+            }
+            catch (Exception ex)
+            {
+                _errorMessage = ex.Message;
+                ErrorLogger.AddToErrorLog(ex);
+            }
         }
     }
 

@@ -29,6 +29,10 @@ public class UnsubscribeTests : CommunicationTestContext
         Assert.Equal(
             ["GET /api/suppress-lists", "DELETE /api/suppress-lists/0f8fad5b-d9cb-469f-a165-70867728950e", "GET /api/suppress-lists"],
             Api.Requests.Select(r => $"{r.Method} {r.Path}"));
+
+        cut.Find("tbody tr button").Click();
+
+        Assert.StartsWith("Request failed with status 404", cut.Find(".alert-danger").TextContent);
     }
 
     [Fact]
@@ -56,7 +60,9 @@ public class UnsubscribeTests : CommunicationTestContext
     [Fact]
     public void UnsubscribeFormRefusesAnInvalidEmail()
     {
+        Services.GetRequiredService<BunitNavigationManager>().NavigateTo("/unsubscribe?Email=jo@example");
         var cut = Render<UnsubscribeForm>();
+        Assert.False(cut.Find("input.e-input").HasAttribute("disabled"));
 
         cut.Find("input.e-input").Change("jo@example");
         cut.Find("form").Submit();
