@@ -76,6 +76,7 @@ namespace TELTATRO.Communication.UI.Components
                 // The form is hidden only after the enqueue succeeds. On any exception it stays
                 // visible with the entered values and the error message.
                 isFormVisible = false;
+                errorMessage = null;
             }
             catch (FriendlyException e)
             {

@@ -95,6 +95,7 @@ public partial class NewBuildAndSendSMS
             // Reached only after the message was queued; hiding the form switches the instruction
             // text and shows the "Send a new sms" button.
             isFormVisible = false;
+            errorMessage = null;
         }
         catch (FriendlyException fe)
         {
