@@ -19,7 +19,7 @@ namespace TELTATRO.Communication.UI.Components
         public IEmailQueries EmailQueries { get; set; }
         [Inject]
         protected IErrorLogger ErrorLogger { get; set; }
-        private string _errorMessage;
+        private string? _errorMessage;
         protected bool IsVisible { get; set; }
         [Parameter]
         public IEnumerable<EmailMessage> EmailItems { get; set; }
