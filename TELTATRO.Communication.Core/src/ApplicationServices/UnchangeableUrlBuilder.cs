@@ -19,11 +19,11 @@ public sealed class UnchangeableUrlBuilder : IUnchangeableUrlBuilder
 
     public string AppendQueryParametersSignatureToURL(string url)
     {
-        var url1 = new Uri(url);
+        var uri = new Uri(url);
 
-        var query1 = QueryHelpers.ParseQuery(url1.Query);
+        var query = QueryHelpers.ParseQuery(uri.Query);
 
-        var parametersExceptSignature = GetParametersExceptSignature(query1);
+        var parametersExceptSignature = GetParametersExceptSignature(query);
 
         if (parametersExceptSignature.Any())
         {
@@ -31,9 +31,7 @@ public sealed class UnchangeableUrlBuilder : IUnchangeableUrlBuilder
 
             var hash = _hashService.GetUrlEncodedStringHash(toMix);
 
-            var newUrl = QueryHelpers.AddQueryString(url, _sigKey, hash);
-
-            return newUrl;
+            return QueryHelpers.AddQueryString(url, _sigKey, hash);
         }
         else
         {
@@ -48,9 +46,7 @@ public sealed class UnchangeableUrlBuilder : IUnchangeableUrlBuilder
     /// </summary>
     private string CombineQueryParametersForSignature(IDictionary<string, Microsoft.Extensions.Primitives.StringValues> query)
     {
-        var toMix = query.Select(item => $"{item.Key}.{item.Value}").ToCsv().ToLower();
-
-        return toMix;
+        return query.Select(item => $"{item.Key}.{item.Value}").ToCsv().ToLower();
     }
 
     private IDictionary<string, Microsoft.Extensions.Primitives.StringValues> GetParametersExceptSignature(IDictionary<string, Microsoft.Extensions.Primitives.StringValues> query)
@@ -60,23 +56,19 @@ public sealed class UnchangeableUrlBuilder : IUnchangeableUrlBuilder
 
     public bool ValidateURLQueryParametersSignature(string url)
     {
-        var url1 = new Uri(url);
+        var uri = new Uri(url);
 
-        var query = QueryHelpers.ParseQuery(url1.Query);
+        var query = QueryHelpers.ParseQuery(uri.Query);
 
         var parametersExceptSignature = GetParametersExceptSignature(query);
 
-        bool b = query.TryGetValue(_sigKey, out var hashValue);
-
-        if (b)
+        if (query.TryGetValue(_sigKey, out var hashValue))
         {
             var hashFromQuery = hashValue.ToString();
 
             var toMix = CombineQueryParametersForSignature(parametersExceptSignature);
 
-            var b2 = _hashService.CheckStringHashIsValid(toMix, hashFromQuery);
-
-            return b2;
+            return _hashService.CheckStringHashIsValid(toMix, hashFromQuery);
         }
 
         return false;

@@ -11,7 +11,7 @@ public static class CommandExtensions
     public static TextMessage ToSMSMessage(this BuildAndSendSMS buildAndSendSMS, string content)
     {
         // Both parameter sources are read without null checks, so the command must carry both.
-        TextMessage message = new TextMessage
+        return new TextMessage
         {
             TemplateName = buildAndSendSMS.DocumentParametersSource.TemplateFriendlyID, 
             ToMobile =  buildAndSendSMS.SMSParametersSource.ToMobile,
@@ -19,27 +19,25 @@ public static class CommandExtensions
             PreferredProviderCode = buildAndSendSMS.SMSParametersSource.PreferredProviderCode,
             IncludedImageURL = buildAndSendSMS.SMSParametersSource.IncludedImageURL
         };
-        return message;
     }
 
     public static TextMessage ToSMSMessage(this SendSMS sendSMS)
     {
         // TemplateName stays null here, so a template-name block check returns false for these
         // messages.
-        TextMessage message = new TextMessage
+        return new TextMessage
         {                
             ToMobile =  sendSMS.ToMobile,
             Content = sendSMS.Content,
             PreferredProviderCode = sendSMS.PreferredProviderCode,
             IncludedImageURL = sendSMS.IncludedImageURL
         };
-        return message;
     }
     
     public static EmailMessage ToEmailMessage(this BuildAndSendEmail buildAndSendEmail, string content)
     {
         // The tenant code is trimmed; a null code stays null.
-        EmailMessage message = new EmailMessage
+        return new EmailMessage
         {
             _id = buildAndSendEmail.ID,
             TenantCode = buildAndSendEmail.TenantCode?.Trim(),
@@ -53,7 +51,6 @@ public static class CommandExtensions
             FromAddress = buildAndSendEmail.EmailParametersSource.FromAddress,
             FromName = buildAndSendEmail.EmailParametersSource.FromName
         };
-        return message;
     }
     /// <summary>
     /// Lazy: nothing runs until the result is enumerated, and each enumeration repeats the

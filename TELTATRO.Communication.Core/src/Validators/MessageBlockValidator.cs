@@ -21,8 +21,7 @@ public class MessageBlockValidator
             // Loads every block and filters in memory, so the cost grows with the table.
             var results = await _messageBlockRepository.GetAll();
             // The name match is exact and case-sensitive. Archived blocks are ignored.
-            var foundBlocked = results.Any(mb => mb.TemplateName == templateName && mb.IsArchived == false);
-            return foundBlocked;
+            return results.Any(mb => mb.TemplateName == templateName && mb.IsArchived == false);
         }
         return false;
     }
