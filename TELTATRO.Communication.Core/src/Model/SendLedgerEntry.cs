@@ -80,7 +80,7 @@ namespace TELTATRO.Communication.Core.Model
                 TenantCode = Fit(tenantCode, TenantCodeMaxLength),
                 Recipient = NormaliseRecipient(recipient),
                 Subject = Fit(subject, SubjectMaxLength),
-                Status = "Sending",
+                Status = SendLedgerStatus.Sending,
                 AttemptCount = 1,
                 DateStartedUTC = DateTime.UtcNow
             };

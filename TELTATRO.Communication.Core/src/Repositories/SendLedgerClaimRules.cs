@@ -22,10 +22,10 @@ namespace TELTATRO.Communication.Core.Repositories
                 return SendLedgerClaim.InDoubt;
 
             // Status texts are compared exactly, and they must match what Start and Reclaim write.
-            if (existing.Status == "Sent")
+            if (existing.Status == SendLedgerStatus.Sent)
                 return SendLedgerClaim.AlreadySent;
 
-            if (existing.Status == "Sending")
+            if (existing.Status == SendLedgerStatus.Sending)
             {
                 // Recently started = another worker may be mid-provider-call right now.
                 if (nowUTC - existing.DateStartedUTC < InProgressGrace)
@@ -47,7 +47,7 @@ namespace TELTATRO.Communication.Core.Repositories
             // The attempt count continues from the stored row. LastResult is carried over so the
             // previous outcome stays visible.
             entry.AttemptCount = existing.AttemptCount + 1;
-            entry.Status = "Sending";
+            entry.Status = SendLedgerStatus.Sending;
             entry.DateStartedUTC = nowUTC;
             // Cleared because this new attempt has not finished.
             entry.DateFinishedUTC = null;

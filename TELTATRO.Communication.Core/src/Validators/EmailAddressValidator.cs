@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Net.Mail;
 using System.Text.RegularExpressions;
+using TELTATRO.Communication.Core.Configuration;
 
 namespace TELTATRO.Communication.Core.Validators
 {
@@ -14,7 +15,7 @@ namespace TELTATRO.Communication.Core.Validators
     public static class EmailAddressValidator
     {
         private static readonly Regex AddressPattern =
-            new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$", RegexOptions.Compiled);
+            new Regex(CommunicationConfiguration.RegexForEmailValidator, RegexOptions.Compiled);
 
         // Display-name policy: an unquoted name is letters/digits separated by whitespace;
         // anything else must be a quoted string with no unescaped inner quote.
@@ -106,7 +107,7 @@ namespace TELTATRO.Communication.Core.Validators
                 return false;
 
             // Strips the two outer quotes.
-            var inner = displayName.Substring(1, displayName.Length - 1 - 1);
+            var inner = displayName.Substring(1, displayName.Length - 2);
             for (var i = 0; i < inner.Length; i++)
             {
                 if (inner[i] == '\\')

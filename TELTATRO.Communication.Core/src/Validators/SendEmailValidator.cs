@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using TELTATRO.Communication.Core.Configuration;
 using TELTATRO.Communication.Core.Model;
 using FluentValidation;
 
@@ -11,7 +12,7 @@ public class SendEmailValidator : AbstractValidator<EmailMessage>
     {
         // Same pattern as EmailAddressValidator, applied to the lowercased recipient. A 'Name
         // <address>' value contains whitespace, so it fails here.
-        var validEmailRegex = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$");
+        var validEmailRegex = new Regex(CommunicationConfiguration.RegexForEmailValidator);
 
         //To Address is required
         RuleFor(msg => msg.ToAddress)
