@@ -41,7 +41,7 @@ namespace TELTATRO.Communication.UI.Components
         /// When true, the form is still shown. It becomes false only after a successful submit,
         /// which switches the text to the confirmation and hides the form.
         /// </summary>
-        private bool _isFormSubmitted = true;
+        private bool _isFormVisible = true;
         private UnsubscribeContact? unsubscribeContact;
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace TELTATRO.Communication.UI.Components
         /// string, because the box is then read-only and prefilled.
         /// </summary>
         private string instructionText =>
-            _isFormSubmitted
+            _isFormVisible
                 ? IsEmailProvidedInParameters
                     ? ""
                     : "To cancel your subscription, please enter your email address below " +
@@ -93,7 +93,7 @@ namespace TELTATRO.Communication.UI.Components
                     // The state changes and the Unsubscribed callback happen only after the
                     // suppress-list call returns. If that call throws, the form stays visible with
                     // the error.
-                    _isFormSubmitted = false;
+                    _isFormVisible = false;
                     errorMessage = null;
                     await Unsubscribed.InvokeAsync();
                 }
@@ -128,7 +128,7 @@ namespace TELTATRO.Communication.UI.Components
             builder.CloseElement();
             builder.CloseElement();
 
-            if (_isFormSubmitted)
+            if (_isFormVisible)
             {
                 builder.OpenComponent<EditForm>(10);
                 builder.AddComponentParameter(11, "Model", unsubscribeContact);

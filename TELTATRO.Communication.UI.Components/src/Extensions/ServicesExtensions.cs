@@ -96,8 +96,8 @@ public static class ServicesExtensions
     /// </summary>
     static string EnsureLastSlash(this string uriString)
     {
-        var uriLength = uriString.LastIndexOf('/');
-        return uriLength > -1 && uriLength == (uriString.Length - 1) ? uriString : uriString + "/";
+        var lastSlashIndex = uriString.LastIndexOf('/');
+        return lastSlashIndex > -1 && lastSlashIndex == (uriString.Length - 1) ? uriString : uriString + "/";
     }
 
     /// <summary>
@@ -105,8 +105,8 @@ public static class ServicesExtensions
     /// </summary>
     static bool IsValidUri(this string? input) =>
         !string.IsNullOrWhiteSpace(input) &&
-        Uri.TryCreate(input, UriKind.Absolute, out var outerUri) &&
-        (outerUri.Scheme == Uri.UriSchemeHttps || outerUri.Scheme == Uri.UriSchemeHttp);
+        Uri.TryCreate(input, UriKind.Absolute, out var uri) &&
+        (uri.Scheme == Uri.UriSchemeHttps || uri.Scheme == Uri.UriSchemeHttp);
 
     /// <summary>
     /// Callers pass strings already checked by IsValidUri, so the result is absolute.
