@@ -37,7 +37,7 @@ public sealed class CommunicationBlick : IBlick
         // Options bind to the "CommunicationBlick" configuration section; keys outside it are not
         // read.
         services.AddOptions<CommunicationBlickConfiguration>()
-            .BindConfiguration("CommunicationBlick");
+            .BindConfiguration(CommunicationBlickConfiguration.SectionName);
 
         services.AddSyncfusionBlazor();
         services.AddHostedService<SyncfusionLicenseActivation>();

@@ -66,13 +66,12 @@ namespace TELTATRO.Communication.UI.Components
             {
                 // A null tenant code is passed on as null rather than throwing. Any surrounding
                 // whitespace is trimmed off first.
-                var sagaBuilder = new SagaBuilder().CreateSaga("BuildDocumentAndSendEmail", BuildAndSendEmail.TenantCode?.Trim(), null, null, null, null).AddBuildDocumentAndSendEmailTask(BuildAndSendEmail);
-                var saga = sagaBuilder.Build();
+                var saga = new SagaBuilder().CreateSaga("BuildDocumentAndSendEmail", BuildAndSendEmail.TenantCode?.Trim()).AddBuildDocumentAndSendEmailTask(BuildAndSendEmail).Build();
 
-                IMessagePublisher message = ServiceBusPublisherFactory.CreateMessagePublisher(KnownService.Communication, true);
+                IMessagePublisher publisher = ServiceBusPublisherFactory.CreateMessagePublisher(KnownService.Communication, true);
                 // TypeNameHandling.All writes .NET type names into the payload, so the consumer
                 // can rebuild the saga's concrete task types.
-                await message.EnqueueMessage(saga, TypeNameHandling.All);
+                await publisher.EnqueueMessage(saga, TypeNameHandling.All);
                 // The form is hidden only after the enqueue succeeds. On any exception it stays
                 // visible with the entered values and the error message.
                 isFormVisible = false;

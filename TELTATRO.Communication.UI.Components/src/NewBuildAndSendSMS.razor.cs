@@ -99,21 +99,17 @@ public partial class NewBuildAndSendSMS
         }
         catch (FriendlyException fe)
         {
-            errorMessage = $"{fe.Message}";
+            errorMessage = fe.Message;
 
             // ErrorLogger must be non-null and implement IEventLogger; otherwise this cast or call
             // throws out of the catch block.
-            var eh = (IEventLogger)ErrorLogger;
-
-            eh.AddToErrorLog(fe, null);
+            ((IEventLogger)ErrorLogger).AddToErrorLog(fe, null);
         }
         catch(Exception e)
         {
-            errorMessage = $"{e.Message}";
+            errorMessage = e.Message;
 
-            var eh = (IEventLogger)ErrorLogger;
-
-            eh.AddToErrorLog(e, null);
+            ((IEventLogger)ErrorLogger).AddToErrorLog(e, null);
         }
     }
 

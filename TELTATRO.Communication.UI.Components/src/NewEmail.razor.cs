@@ -427,7 +427,7 @@ public partial class NewEmail
                     // Don't surface a hard failure here — the publish task is still in flight and
                     // may still succeed. The user gets a soft "not sent yet, try again in a minute"
                     // so they don't double-fire.
-                    _errorMessage = $"{_notSentYetMessage}";
+                    _errorMessage = _notSentYetMessage;
                 }
             }
             else
@@ -515,8 +515,7 @@ public partial class NewEmail
         EnqueueTaskResponse? result;
         try
         {
-            IServiceBusPublisherFactory<Saga> factory = ServiceBusPublisherFactory;
-            var publisher = factory.CreateMessagePublisher(KnownService.Communication, true);
+            var publisher = ServiceBusPublisherFactory.CreateMessagePublisher(KnownService.Communication, true);
 
             // TypeNameHandling.All writes .NET type names into the JSON, so the receiver can
             // rebuild the concrete saga and task types.

@@ -18,7 +18,7 @@ class AllItemsAreValidEmailsAttribute : ValidationAttribute
             foreach (var item in collection)
             {
                 // Any non-string item fails the whole collection.
-                if (!(item is string && ((string)item).IsValidEmailAddress()))
+                if (!(item is string email && email.IsValidEmailAddress()))
                     return false;
             }
         }
